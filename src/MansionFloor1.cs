@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MansionFloor1 : MonoBehaviour
+{
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+}
