@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,5 +25,33 @@ public class Play
 	public bool Printed(string text)
 	{
 		return Runner.Lines.Any(l => l.Contains(text));
+	}
+
+	public bool Shows(string text)
+	{
+		return GUI.Shown.Any(s => s.Contains(text));
+	}
+
+	// Runs frames until the condition holds; false if it still doesn't after that many seconds.
+	public bool Until(Func<bool> condition, float seconds)
+	{
+		for (int i = 0; i < seconds * 60; i++)
+		{
+			if (condition()) return true;
+			Runner.Frames(1, new KeyCode[0]);
+		}
+		return condition();
+	}
+
+	public static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
+	public static GameObject Stalker { get { return GameObject.FindGameObjectWithTag("SlenderMan"); } }
+
+	public static Scenes.Level Level(int scene) { return Scenes.Levels[scene - 2]; }
+
+	// Takes every page in the row ahead of the start, walking from one to the next.
+	public void CollectAll(int scene)
+	{
+		Do("press E");
+		for (int i = 1; i < Level(scene).Pages; i++) Do("hold W 1.6", "press E");
 	}
 }
