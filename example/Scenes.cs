@@ -40,14 +40,7 @@ public static class Scenes
 		{
 			Level level = Levels[i];
 			Engine.Scenes[i + 2] = () => BuildLevel(level);
-			Resources.Register("Prefabs/" + level.Prefab, Stalker(level));
 		}
-		Resources.Register("Prefabs/Flare", new GameObject("Flare"));
-		Resources.Register("fade", Blank("fade"));
-		Resources.Register("noise_000000", Blank("noise_000000"));
-		Resources.Register("CustomSkin", new GUISkin { name = "CustomSkin" });
-		Resources.Register("Sounds/Breathing 1", new AudioClip("Breathing 1", 3));
-		Resources.Register("Sounds/Breathing 2", new AudioClip("Breathing 2", 3));
 	}
 
 	static void LicenceScreen()
@@ -103,6 +96,14 @@ public static class Scenes
 
 	static void BuildLevel(Level level)
 	{
+		Resources.Register("Prefabs/" + level.Prefab, Stalker(level));
+		Resources.Register("Prefabs/Flare", new GameObject("Flare"));
+		Resources.Register("fade", Blank("fade"));
+		Resources.Register("noise_000000", Blank("noise_000000"));
+		Resources.Register("CustomSkin", new GUISkin { name = "CustomSkin" });
+		Resources.Register("Sounds/Breathing 1", new AudioClip("Breathing 1", 3));
+		Resources.Register("Sounds/Breathing 2", new AudioClip("Breathing 2", 3));
+
 		float ground = level.SpawnY;
 		Box("Ground", new Vector3(0, ground - 5, 0), new Vector3(1000, 10, 1000), false);
 

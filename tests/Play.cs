@@ -14,6 +14,8 @@ public class Play
 
 	public Play(int level)
 	{
+		// Each test is a fresh run of the game: the floor a run left behind is not carried over.
+		FloorDefiner.currentFloor = 1;
 		Runner.Start(level);
 	}
 

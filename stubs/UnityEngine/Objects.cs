@@ -62,6 +62,8 @@ namespace UnityEngine
 			this.name = name;
 			transform = AddComponent<Transform>();
 			Engine.scene.Add(this);
+			// Made while the game runs, it is in the scene at once.
+			live = !Engine.building;
 		}
 
 		public GameObject gameObject { get { return this; } }

@@ -141,8 +141,10 @@ namespace UnityEngine
 			var blockers = new List<Collider>();
 			MoveAxis(new Vector3(motion.x, 0, 0), blockers);
 			MoveAxis(new Vector3(0, 0, motion.z), blockers);
+			// A box in the way is met by the horizontal part of the move, so that is its direction.
+			Vector3 side = new Vector3(motion.x, 0, motion.z).normalized;
 			foreach (Collider c in blockers)
-				Engine.SendAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized });
+				Engine.SendAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = side });
 
 			isGrounded = false;
 			Vector3 p = transform.position;

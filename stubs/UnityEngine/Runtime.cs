@@ -65,46 +65,52 @@ namespace UnityEngine
 	{
 		// What the last frame's OnGUI passes drew, as "Kind: text" (kind and text or texture name).
 		public static List<string> Shown { get; private set; }
+		// Where each of those was drawn, in the same order.
+		public static List<Rect> Places { get; private set; }
 		// Texts of the buttons the host clicks in the next frame, and text it types there.
 		public static readonly HashSet<string> Clicks = new HashSet<string>();
 		public static string Typed;
 
 		static List<string> drawn = new List<string>();
+		static List<Rect> places = new List<Rect>();
 		public static Color color;
 		public static int depth;
 		public static GUISkin skin;
 
-		static GUI() { Shown = new List<string>(); }
+		static GUI() { Shown = new List<string>(); Places = new List<Rect>(); }
 
-		internal static void BeginFrame() { drawn = new List<string>(); }
+		internal static void BeginFrame() { drawn = new List<string>(); places = new List<Rect>(); }
 		internal static void BeginBehaviour() { color = Color.white; depth = 0; skin = null; }
 		internal static void EndFrame()
 		{
 			Shown = drawn;
+			Places = places;
 			Clicks.Clear();
 			Typed = null;
 		}
 
 		// Only what can be seen is recorded: nothing drawn fully transparent.
-		static void Draw(string kind, string text)
+		static void Draw(string kind, string text, Rect position)
 		{
-			if (color.a > 0) drawn.Add(kind + ": " + text);
+			if (color.a <= 0) return;
+			drawn.Add(kind + ": " + text);
+			places.Add(position);
 		}
 
-		public static void Box(Rect position, string text) { Draw("Box", text); }
-		public static void Label(Rect position, string text) { Draw("Label", text); }
-		public static void DrawTexture(Rect position, Texture image) { Draw("Texture", image == null ? "none" : image.name); }
+		public static void Box(Rect position, string text) { Draw("Box", text, position); }
+		public static void Label(Rect position, string text) { Draw("Label", text, position); }
+		public static void DrawTexture(Rect position, Texture image) { Draw("Texture", image == null ? "none" : image.name, position); }
 
 		public static string TextArea(Rect position, string text)
 		{
 			if (Typed != null) text = Typed;
-			Draw("TextArea", text);
+			Draw("TextArea", text, position);
 			return text;
 		}
 
 		public static bool Button(Rect position, string text)
 		{
-			Draw("Button", text);
+			Draw("Button", text, position);
 			return Clicks.Contains(text);
 		}
 	}
