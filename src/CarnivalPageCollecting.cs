@@ -94,11 +94,11 @@ public class CarnivalPageCollecting : MonoBehaviour
 			if (Physics.Raycast(ray, out hit, DISTANCE_TO_PAGE)) 
 			{ 
 				// Matching is by object name, so every collectable must be called exactly "Paper".
-				// Each pickup adds 10 to the static aggression of the SlenderMan class.
+				// Each pickup adds 10 to the carnival stalker's aggression.
 				if (hit.collider.gameObject.name == "Paper")
 				{  	
 					pages++;
-					SlenderMan.aggressionLevel += 10;
+					CarnivalSlenderMan.aggressionLevel += 10;
 					StartCoroutine("EnableGUI");
 					AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

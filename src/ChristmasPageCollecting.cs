@@ -84,9 +84,8 @@ public class ChristmasPageCollecting : MonoBehaviour {
 			if( Physics.Raycast( ray, out hit, DISTANCE_TO_PAGE ) && hit.collider.gameObject.name == "Paper" )
 			{
 				pages++;
-				// Each present adds 10 to SlenderMan's aggression, a separate static from
-				// ChristmasSlenderMan's.
-				SlenderMan.aggressionLevel+=10;
+				// Each present adds 10 to the Christmas stalker's aggression.
+				ChristmasSlenderMan.aggressionLevel+=10;
 				StartCoroutine("EnableGUI");
 				AudioSource.PlayClipAtPoint(pickUpSound, gameObject.transform.position);
 				// The eighth present queues no clip; counts 1 to 7 map to indexes of

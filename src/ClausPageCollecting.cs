@@ -102,7 +102,7 @@ public class ClausPageCollecting : MonoBehaviour
                 if (hit.collider.gameObject.name == "Paper")
                 {
                     pages++;
-                    SlenderMan.aggressionLevel += 7;
+                    ClausSlenderMan.aggressionLevel += 7;
                     StartCoroutine("EnableGUI");
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

@@ -110,9 +110,8 @@ public class ElementaryPageCollecting : MonoBehaviour {
 				if(rayh.collider.gameObject.name == "Paper")
 				{
 					pages++;
-					// Raises the aggression of SlenderMan, a different class from
-					// ElementarySlenderMan.
-					SlenderMan.aggressionLevel+=10;
+					// Raises the elementary stalker's aggression.
+					ElementarySlenderMan.aggressionLevel+=10;
 					StartCoroutine("EnableGUI");
 					AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 					

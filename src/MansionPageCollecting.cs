@@ -106,9 +106,9 @@ public class MansionPageCollecting : MonoBehaviour
                 {
                     pages = pages + 1;
 
-                    // Each memento adds 8 to aggression. With ChangeProperties' 10-unit bands this
+                    // Each memento adds 8 to the mansion stalker's aggression. With ChangeProperties' 10-unit bands this
                     // can skip a band or land on an exact boundary.
-                    SlenderMan.aggressionLevel = SlenderMan.aggressionLevel + 8;
+                    MansionSlenderMan.aggressionLevel = MansionSlenderMan.aggressionLevel + 8;
                     StartCoroutine("EnableGUI");
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

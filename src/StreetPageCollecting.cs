@@ -99,9 +99,8 @@ public class StreetPageCollecting : MonoBehaviour {
 				if(hit.collider.gameObject.name =="Paper")
 				{
                     pages++;
-                    // This changes SlenderMan.aggressionLevel, a static on a class other than
-                    // StreetSlenderMan.
-                    SlenderMan.aggressionLevel += 13;
+                    // Raises the street stalker's aggression.
+                    StreetSlenderMan.aggressionLevel += 13;
 					StartCoroutine("EnableGUI");
 
 					AudioSource.PlayClipAtPoint(pickUpSound,transform.position);

@@ -36,6 +36,20 @@ public class LevelTests
 	}
 
 	[Theory]
+	[InlineData(2, 10)] [InlineData(4, 10)] [InlineData(5, 8)] [InlineData(6, 7)]
+	[InlineData(7, 13)] [InlineData(9, 10)] [InlineData(10, 10)]
+	public void APageRaisesTheLevelsStalkersAggression(int scene, int increment)
+	{
+		Play play = new Play(scene);
+		Object.Instantiate(Resources.Load("Prefabs/" + Play.Level(scene).Prefab), Play.Player.transform.position + new Vector3(0, 0, -80), Quaternion.identity);
+		play.Do("wait 0.1");
+		System.Reflection.FieldInfo aggression = Play.Level(scene).Stalker.GetField("aggressionLevel");
+		int before = (int)aggression.GetValue(null);
+		play.Do("press E");
+		Assert.Equal(before + increment, (int)aggression.GetValue(null));
+	}
+
+	[Theory]
 	[InlineData(2, 25)] [InlineData(3, 25)] [InlineData(4, 25)] [InlineData(5, 25)] [InlineData(6, 45)]
 	[InlineData(7, 25)] [InlineData(8, 25)] [InlineData(9, 25)] [InlineData(10, 25)]
 	public void StalkerSpawnsAfterTheFirstPageAndDelayOrAtTwoMinutes(int scene, int delay)
