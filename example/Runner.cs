@@ -34,7 +34,19 @@ public class Runner
 		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return;
 		string rest = words.Length > 1 ? words[1] : "";
-		switch (words[0])
+		try
+		{
+			Play(words[0], rest, line);
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			Print("bad command: " + line);
+		}
+	}
+
+	private void Play(string command, string rest, string line)
+	{
+		switch (command)
 		{
 			case "wait":
 				Frames(Seconds(rest), new KeyCode[0]);

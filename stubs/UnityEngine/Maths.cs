@@ -139,7 +139,6 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random();
 
-		public static int seed { set { generator = new System.Random(value); } }
 		// The maximum is exclusive for whole numbers and inclusive for floats.
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }

@@ -43,8 +43,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public class ControllerColliderHit
@@ -83,7 +81,7 @@ namespace UnityEngine
 				if (Enter(origin, d, c.Min, c.Max, out t) && t <= best)
 				{
 					best = t;
-					hit = new RaycastHit { collider = c, point = origin + d * t, distance = t };
+					hit = new RaycastHit { collider = c };
 				}
 			}
 			return hit.collider != null;
@@ -167,9 +165,10 @@ namespace UnityEngine
 			transform.position = p;
 			velocity = (transform.position - start) / Time.deltaTime;
 
+			var entered = new List<Collider>();
 			foreach (Collider c in Physics.Colliders())
-				if (c.isTrigger && !triggersBefore.Contains(c) && Physics.Overlap(Min, Max, c.Min, c.Max))
-					Engine.SendAll(c.gameObject, "OnTriggerEnter", this);
+				if (c.isTrigger && !triggersBefore.Contains(c) && Physics.Overlap(Min, Max, c.Min, c.Max)) entered.Add(c);
+			foreach (Collider c in entered) Engine.SendAll(c.gameObject, "OnTriggerEnter", this);
 		}
 
 		void MoveAxis(Vector3 step, List<Collider> blockers)

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float time { get { return (float)Engine.time; } }
 	}
 
 	public enum KeyCode
