@@ -106,8 +106,8 @@ public class MansionPageCollecting : MonoBehaviour
                 {
                     pages = pages + 1;
 
-                    // Each memento adds 8 to the mansion stalker's aggression. With ChangeProperties' 10-unit bands this
-                    // can skip a band or land on an exact boundary.
+                    // Each memento adds 8 to the mansion stalker's aggression. With ChangeProperties'
+                    // 10-unit bands this can skip a band or land on an exact boundary.
                     MansionSlenderMan.aggressionLevel = MansionSlenderMan.aggressionLevel + 8;
                     StartCoroutine("EnableGUI");
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
