@@ -10,7 +10,7 @@ public class LevelTests
 	public void MenuLoadsTheLevelClicked(int scene)
 	{
 		Play play = new Play(1);
-		play.Do("click " + new[] { "Sana", "Hospice", "Elementary", "Mansion", "Claustrophobia", "Street", "Prison", "Carnival", "Christmas" }[scene - 2]);
+		play.Do("click " + Play.Level(scene).Name);
 		Assert.Equal(scene, Application.loadedLevel);
 		Assert.NotNull(Play.Player.transform.FindChild("FPSCamera").GetComponent(Play.Level(scene).Collector));
 	}
