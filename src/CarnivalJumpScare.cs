@@ -154,9 +154,9 @@ public class CarnivalJumpScare : MonoBehaviour
 
 	public void ReFilledStamima()
 	{
-		// Only the male stamina system is refilled. The female one is fetched in Start but never
-		// used here.
-		staminaSystem.runningTime = 0;
+		// Refills whichever stamina system the player carries.
+		if (staminaSystem != null) staminaSystem.runningTime = 0;
+		if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
 	}
 
 	// Count second after sound is ture

@@ -124,7 +124,8 @@ public class ChristmasJumpScare : MonoBehaviour{
 	}
 
 	public void ReFilledStamima(){
-		staminaSystem.runningTime = 0.0f;
+		if(staminaSystem != null) staminaSystem.runningTime = 0.0f;
+		if(staminaSystem2 != null) staminaSystem2.runningTime = 0.0f;
 	}
 
 	private void CountTimeWhenSoundPlayed(){

@@ -134,7 +134,8 @@ public class ClausJumpScare : MonoBehaviour
     }
     public void ReFilledStamima()
     {
-        staminaSystem.runningTime = 0;
+        if (staminaSystem != null) staminaSystem.runningTime = 0;
+        if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
     }
 
     void CountTimeWhenSoundPlayed()

@@ -160,8 +160,9 @@ public class ElementaryJumpScare : MonoBehaviour {
 	
 	public void ReFilledStamima()
 	{
-			// Only the female stamina component is reset; staminaSystem is never used here.
-			staminaSystem2.runningTime =0;
+			// Resets whichever stamina component the player carries.
+			if(staminaSystem != null) staminaSystem.runningTime =0;
+			if(staminaSystem2 != null) staminaSystem2.runningTime =0;
 	}
 	
 	void CountTimeWhenSoundPlayed()

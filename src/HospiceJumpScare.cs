@@ -153,8 +153,9 @@ public class HospiceJumpScare : MonoBehaviour {
 
 	public void ReFilledStamima()
 	{
-		// Only the female stamina component is refilled; it must be present on the parent.
-		staminaSystem2.runningTime = 0;
+		// Refills whichever stamina component the parent carries.
+		if(staminaSystem != null) staminaSystem.runningTime = 0;
+		if(staminaSystem2 != null) staminaSystem2.runningTime = 0;
 	}
 
 	void CountTimeWhenSoundPlayed()

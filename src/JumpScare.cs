@@ -136,10 +136,11 @@ public class JumpScare : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Clears the stamina timer on the MaleStaminaSystem of the parent.
+    /// Clears the stamina timer on whichever stamina system the parent carries.
     /// </summary>
     public void ReFilledStamima() {
-        staminaSystem.runningTime = 0;
+        if (staminaSystem != null) staminaSystem.runningTime = 0;
+        if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
     }
         
     /// <summary>

@@ -140,9 +140,9 @@ public class MansionJumpScare : MonoBehaviour
     FemaleStaminaSystem staminaSystem2;
     public void ReFilledStamima()
     {
-        // Only the male stamina system is refilled. This throws if the parent has no
-        // MaleStaminaSystem.
-        staminaSystem.runningTime = 0.0f;
+        // Refills whichever stamina system the parent carries.
+        if (staminaSystem != null) staminaSystem.runningTime = 0.0f;
+        if (staminaSystem2 != null) staminaSystem2.runningTime = 0.0f;
     }
     private void CountTimeWhenSoundPlayed()
     {

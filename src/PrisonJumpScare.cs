@@ -140,8 +140,9 @@ public class PrisonJumpScare : MonoBehaviour
 
 	public void ReFilledStamima()
 	{
-		// Only the male stamina system is refilled here.
-		staminaSystem.runningTime = 0f;
+		// Refills whichever stamina system the player carries.
+		if(staminaSystem != null) staminaSystem.runningTime = 0f;
+		if(staminaSystem2 != null) staminaSystem2.runningTime = 0f;
 	}
 
 	

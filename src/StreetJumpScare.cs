@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Street-scene copy of the sanity and scare logic; uses StreetLose, StreetSlenderMan and the
-/// female stamina.
+/// player's stamina.
 /// </summary>
 public class StreetJumpScare : MonoBehaviour
 {
@@ -137,11 +137,12 @@ public class StreetJumpScare : MonoBehaviour
         }
     }
     /// <summary>
-    /// Unlike the other scene, this clears FemaleStaminaSystem's timer.
+    /// Clears the timer of whichever stamina system the player carries.
     /// </summary>
     public void ReFilledStamima()
     {
-        staminaSystem2.runningTime = 0;
+        if (staminaSystem != null) staminaSystem.runningTime = 0;
+        if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
     }
 
     void CountTimeWhenSoundPlayed()

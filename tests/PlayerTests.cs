@@ -63,6 +63,26 @@ public class PlayerTests
 		play.Do("wait 0.1");
 		Assert.True(play.Printed("sound ScareSound"));
 		Assert.InRange(runningTime(), -0.1f, 0.1f);
+
+		// The other character's stamina, in the same level, is refilled too.
+		Scenes.Level level = Play.Level(scene);
+		System.Type own = level.Stamina;
+		level.Stamina = own == typeof(MaleStaminaSystem) ? typeof(FemaleStaminaSystem) : typeof(MaleStaminaSystem);
+		try
+		{
+			play = new Play(scene);
+			stamina = Play.Player.GetComponent(level.Stamina);
+			play.Do("turn 180", "hold W+LeftShift 2");
+			Assert.True(runningTime() > 1);
+			Object.Instantiate(Resources.Load("Prefabs/" + level.Prefab), Play.Player.transform.position + new Vector3(0, 0, -10), Quaternion.identity);
+			play.Do("wait 0.1");
+			Assert.InRange(runningTime(), -0.1f, 0.1f);
+			Assert.False(play.Printed("error:"));
+		}
+		finally
+		{
+			level.Stamina = own;
+		}
 	}
 
 	[Fact]
