@@ -112,6 +112,9 @@ public class MansionSlenderMan : MonoBehaviour
 					
 					Teleport();
 				}
+				// Only one teleport branch checks the ground, so the check runs here for the others.
+				if (!slendermanActive)
+					CheckValidLocation();
 			}
 		}
 	}

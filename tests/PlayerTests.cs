@@ -103,13 +103,19 @@ public class PlayerTests
 	public void EnteringAMansionFloorMovesTheUnseenStalkerToThatFloor()
 	{
 		Play play = new Play(5);
-		Object.Instantiate(Resources.Load("Prefabs/Slender4"), Play.Player.transform.position + new Vector3(0, 0, -60), Quaternion.identity);
+		Object.Instantiate(Resources.Load("Prefabs/Slender4"), Play.Player.transform.position + new Vector3(0, 0, 60), Quaternion.identity);
 		play.Do("turn 90", "hold W 2");
 		Assert.Equal(2, FloorDefiner.currentFloor);
 		Assert.Equal(49.1383f, Play.Stalker.transform.position.y);
 		play.Do("turn 180", "hold W 4");
 		Assert.Equal(0, FloorDefiner.currentFloor);
 		Assert.Equal(21.07186f, Play.Stalker.transform.position.y);
+
+		// Back on the player's floor, on ground, it hunts again whichever way it teleported.
+		play.Do("turn -90", "hold W 1.5");
+		Assert.Equal(1, FloorDefiner.currentFloor);
+		Assert.Equal(Play.Level(5).SpawnY, Play.Stalker.transform.position.y);
+		Assert.True(play.Until(() => play.Printed("sound DeathSound"), 5));
 	}
 
 	[Fact]
