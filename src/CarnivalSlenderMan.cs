@@ -34,13 +34,14 @@ public class CarnivalSlenderMan : MonoBehaviour
 	private float timeTest;
 
 	private int waitFrames = 0;
-	private int dir = UnityEngine.Random.Range(0, 4);
+	private int dir;
 
 	private float MDistance = 80;
 
 	void Awake ()
 	{
 		transform.FindChild("U3DMesh").renderer.enabled = true;		
+		dir = UnityEngine.Random.Range(0, 4);
 		aggressionLevel = 15;
 		maxDistance = 90;
     	speed = 4;

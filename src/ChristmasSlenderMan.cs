@@ -28,10 +28,9 @@ public class ChristmasSlenderMan : MonoBehaviour
     public static bool canbeseen;
     private bool isWaiting;
     /// <summary>
-    /// Field initialisers that call Random.Range can throw in Unity; Awake or Start is the
-    /// supported place.
+    /// Rolled in Awake: field initialisers that call Random.Range can throw in Unity.
     /// </summary>
-    private int dir = Random.Range(0, 4);
+    private int dir;
     public float distance;
     private float timeTest;
     private int waitFrames;
@@ -40,6 +39,7 @@ public class ChristmasSlenderMan : MonoBehaviour
     void Awake()
     {
         gameObject.transform.FindChild("Djeda").renderer.enabled = true;
+        dir = Random.Range(0, 4);
 		// Awake resets the statics and tuning each spawn, so values from an earlier play do not
 		// carry over.
 		aggressionLevel = 15;

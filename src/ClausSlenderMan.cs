@@ -43,15 +43,16 @@ public class ClausSlenderMan : MonoBehaviour
 	private int waitFrames;
 	
 	/// <summary>
-	/// Rolled once per instance when the field is initialized.
+	/// Rolled once per instance in Awake.
 	/// </summary>
-	private int dir = Random.Range(0,4);
+	private int dir;
 	
 	private float MDistance = 80;
 	// check when game started
 	void Awake()
 	{
 		gameObject.transform.FindChild("U3DMesh").renderer.enabled = true;
+		dir = Random.Range(0,4);
 		
 		// Every scene load restarts aggression at 15, which falls in the first band of
 		// ChangeProperties (11 to 19).

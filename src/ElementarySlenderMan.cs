@@ -30,7 +30,7 @@ public class ElementarySlenderMan : MonoBehaviour {
 
 	private ElementaryJumpScare jumpScare;
 
-	private int dir = Random.Range(0, 4);
+	private int dir;
 
 	private bool inPursuitMode = false;
 
@@ -53,6 +53,7 @@ public class ElementarySlenderMan : MonoBehaviour {
 	void Awake()
 	{
 		gameObject.transform.FindChild("U3DMesh").gameObject.renderer.enabled = true;
+		dir = Random.Range(0, 4);
 		// Overrides the field initializers, so every spawn starts at level 15 with these values;
 		// because aggressionLevel is static, this also resets the level left by any earlier
 		// instance.

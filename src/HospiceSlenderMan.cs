@@ -28,7 +28,7 @@ public class HospiceSlenderMan : MonoBehaviour
     public static bool canbeseen;
     private bool isWaiting;
     
-    private int dir = UnityEngine.Random.Range(0, 4);
+    private int dir;
 
     public float distance;
     private float timeTest;
@@ -39,6 +39,7 @@ public class HospiceSlenderMan : MonoBehaviour
     private void Awake()
     {
         gameObject.transform.FindChild("U3DMesh").renderer.enabled = true;
+        dir = UnityEngine.Random.Range(0, 4);
         // This overrides the field initialisers, so every scene load starts at aggression 15
         // whatever the static held before. The values stay until the first ChangeProperties call
         // twelve seconds later.

@@ -30,9 +30,9 @@ public class MansionSlenderMan : MonoBehaviour
 	float mindistance = 30f;
 	int waitFrames = 0;
 	/// <summary>
-	/// Field initializer runs at construction; dir is never read in this class.
+	/// Rolled in Awake; dir is never read in this class.
 	/// </summary>
-	int dir = Random.Range(0,4);
+	int dir;
 	float MDistance = 80f;
 	public static int aggressionLevel = 3;
 	int myFloor = 1;
@@ -40,6 +40,7 @@ public class MansionSlenderMan : MonoBehaviour
 	void Awake()
 	{
 		gameObject.transform.FindChild("U3DMesh").renderer.enabled = true;
+		dir = Random.Range(0,4);
 		// Awake overrides the field defaults, so the enemy starts at aggression 15 and speed 4
 		// regardless of the declared values.
 		aggressionLevel = 15;

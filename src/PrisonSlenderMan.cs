@@ -23,13 +23,14 @@ public class PrisonSlenderMan : MonoBehaviour
     private float teleportWaitTime = 7;
     private bool slendermanActive = true;
     private float mindistance = 30;
-    private int dir = Random.Range(0,4);
+    private int dir;
     private float MDistance = 80;
     private int waitFrames = 0;
     public static int aggressionLevel = 3;
 
     void Awake() {
         (transform.gameObject.transform.FindChild("U3DMesh")).renderer.enabled = true;
+        dir = Random.Range(0,4);
         aggressionLevel = 15;
         maxDistance = 90;
         speed = 4;

@@ -30,9 +30,9 @@ public class StreetSlenderMan : MonoBehaviour {
     private float mindistance = 30;
 
     /// <summary>
-    /// A field initializer runs during construction, where Unity may not allow Random.
+    /// Rolled in Awake: Unity may not allow Random during construction.
     /// </summary>
-    int dir = Random.Range(0, 4);
+    int dir;
 
     public static int aggressionLevel = 3;
 
@@ -41,6 +41,7 @@ public class StreetSlenderMan : MonoBehaviour {
     void Awake()
     {
         gameObject.transform.FindChild("U3DMesh").renderer.enabled = true;
+        dir = Random.Range(0, 4);
         // Overrides the static field's default of 3 each time a stalker wakes.
         aggressionLevel = 15;
         maxDistance = 90.0f;
