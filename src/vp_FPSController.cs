@@ -420,6 +420,9 @@ public class vp_FPSController : vp_Component
 
 		// add them up
 		float totalMagnitude = d1 + d2;
+		// with no horizontal force there is nothing to absorb the impact (and 0 / 0 is NaN)
+		if (totalMagnitude == 0.0f)
+			return;
 
 		// calculate the prominence of each to get a relative distribution of power
 		d1 /= totalMagnitude;
