@@ -221,7 +221,7 @@ public class CarnivalJumpScare : MonoBehaviour
 
 			if (sanityLevel < 100)
 			{
-				sanityLevel++;
+				sanityLevel = Mathf.Min(sanityLevel + 1, 100);
 			}
 			NoiseAndGrainFading();
 		}

@@ -175,7 +175,7 @@ public class ChristmasJumpScare : MonoBehaviour{
 		{
 			recoverTime = 0.05f;
 			if(sanityLevel < 100.0f)
-				sanityLevel +=1f;
+				sanityLevel = Mathf.Min(sanityLevel + 1f, 100.0f);
 			NoiseAndGrainFading();
 		}
 

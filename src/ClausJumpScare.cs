@@ -194,7 +194,7 @@ public class ClausJumpScare : MonoBehaviour
             recoverTime = 0.05f;
             if (sanityLevel < 100)
             {
-                sanityLevel += 1;
+                sanityLevel = Mathf.Min(sanityLevel + 1, 100);
             }
             NoiseAndGrainFading();
         }

@@ -223,7 +223,7 @@ public class ElementaryJumpScare : MonoBehaviour {
 			recoverTime = 0.05f;
 			if(sanityLevel <100)
 			{
-				sanityLevel++;
+				sanityLevel = Mathf.Min(sanityLevel + 1, 100);
 			}
 			NoiseAndGrainFading();
 		}

@@ -214,7 +214,7 @@ public class HospiceJumpScare : MonoBehaviour {
 			recoverTime = 0.05f;
 			if(sanityLevel < 100)
 			{
-				sanityLevel ++;
+				sanityLevel = Mathf.Min(sanityLevel + 1, 100);
 			}
 			NoiseAndGrainFading();
 		}

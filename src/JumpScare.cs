@@ -204,7 +204,7 @@ public class JumpScare : MonoBehaviour {
             recoverTime = 0.05f;
             if (sanityLevel < 100)
             {
-                sanityLevel += 1f;
+                sanityLevel = Mathf.Min(sanityLevel + 1f, 100);
             }
             NoiseAndGrainFading();
         }

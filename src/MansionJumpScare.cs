@@ -195,7 +195,7 @@ public class MansionJumpScare : MonoBehaviour
             recoverTime = 0.05f;
 			if(sanityLevel < 100.0f)
 			{
-				sanityLevel++;
+				sanityLevel = Mathf.Min(sanityLevel + 1f, 100.0f);
 			}
             NoiseAndGrainFading();
         }

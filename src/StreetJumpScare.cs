@@ -200,7 +200,7 @@ public class StreetJumpScare : MonoBehaviour
             recoverTime = 0.05f;
             if (sanityLevel < 100)
             {
-                sanityLevel += 1f;
+                sanityLevel = Mathf.Min(sanityLevel + 1f, 100);
             }
             NoiseAndGrainFading();
         }
