@@ -9,7 +9,7 @@ public class GameOver : MonoBehaviour {
     public float fadeSpeed = 2f;
     private bool isFading;
     private int drawDepth = -1000;
-    private float alpha = 1f;
+    private float alpha = 0f;
     private float fadeDir = -1f;
 
 
