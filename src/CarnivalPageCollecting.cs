@@ -99,6 +99,7 @@ public class CarnivalPageCollecting : MonoBehaviour
 				{  	
 					pages++;
 					CarnivalSlenderMan.aggressionLevel += 10;
+					StopCoroutine("EnableGUI");
 					StartCoroutine("EnableGUI");
 					AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

@@ -86,6 +86,7 @@ public class ChristmasPageCollecting : MonoBehaviour {
 				pages++;
 				// Each present adds 10 to the Christmas stalker's aggression.
 				ChristmasSlenderMan.aggressionLevel+=10;
+				StopCoroutine("EnableGUI");
 				StartCoroutine("EnableGUI");
 				AudioSource.PlayClipAtPoint(pickUpSound, gameObject.transform.position);
 				// The eighth present queues no clip; counts 1 to 7 map to indexes of

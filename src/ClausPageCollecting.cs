@@ -103,6 +103,7 @@ public class ClausPageCollecting : MonoBehaviour
                 {
                     pages++;
                     ClausSlenderMan.aggressionLevel += 7;
+                    StopCoroutine("EnableGUI");
                     StartCoroutine("EnableGUI");
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

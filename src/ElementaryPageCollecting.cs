@@ -112,6 +112,7 @@ public class ElementaryPageCollecting : MonoBehaviour {
 					pages++;
 					// Raises the elementary stalker's aggression.
 					ElementarySlenderMan.aggressionLevel+=10;
+					StopCoroutine("EnableGUI");
 					StartCoroutine("EnableGUI");
 					AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 					

@@ -109,6 +109,7 @@ public class MansionPageCollecting : MonoBehaviour
                     // Each memento adds 8 to the mansion stalker's aggression. With ChangeProperties'
                     // 10-unit bands this can skip a band or land on an exact boundary.
                     MansionSlenderMan.aggressionLevel = MansionSlenderMan.aggressionLevel + 8;
+                    StopCoroutine("EnableGUI");
                     StartCoroutine("EnableGUI");
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
 

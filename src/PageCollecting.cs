@@ -99,6 +99,7 @@ public class PageCollecting : MonoBehaviour
 					//collect page and call gui script to show number of pages
                     pages++;
                     SlenderMan.aggressionLevel += 10;
+                    StopCoroutine("EnableGUI");
                     StartCoroutine("EnableGUI");
 					//play page grab noise
                     AudioSource.PlayClipAtPoint(pickUpSound, transform.position);

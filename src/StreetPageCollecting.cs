@@ -79,8 +79,6 @@ public class StreetPageCollecting : MonoBehaviour {
 		pageCol = true;
 		yield return new WaitForSeconds(4);
 		pageCol = false;
-		// Each new page starts another copy, so the first copy to finish can hide the text before
-		// 4 s have passed since the latest page.
 		StopCoroutine("EnableGUI");
 	}
 
@@ -101,6 +99,7 @@ public class StreetPageCollecting : MonoBehaviour {
                     pages++;
                     // Raises the street stalker's aggression.
                     StreetSlenderMan.aggressionLevel += 13;
+					StopCoroutine("EnableGUI");
 					StartCoroutine("EnableGUI");
 
 					AudioSource.PlayClipAtPoint(pickUpSound,transform.position);
