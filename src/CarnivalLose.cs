@@ -233,7 +233,7 @@ public class CarnivalLose : MonoBehaviour {
 
 	IEnumerator FlickeIn()
 	{
-		yield return new WaitForSeconds(shown);
+		yield return new WaitForSeconds(unshown);
 		isF = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
@@ -241,7 +241,7 @@ public class CarnivalLose : MonoBehaviour {
 	
 	IEnumerator FlickOut()
 	{
-		yield return new WaitForSeconds(unshown);
+		yield return new WaitForSeconds(shown);
 		isF = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");

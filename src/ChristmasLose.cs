@@ -203,14 +203,14 @@ public class ChristmasLose : MonoBehaviour {
 	/// Flicker cycle: 0.05 seconds off, 0.03 seconds on, repeating until StopFlicker.
 	/// </summary>
 	IEnumerator FlickeIn(){
-		yield return new WaitForSeconds(shown);
+		yield return new WaitForSeconds(unshown);
 		isF = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
 
 	IEnumerator FlickOut(){
-		yield return new WaitForSeconds(unshown);
+		yield return new WaitForSeconds(shown);
 		isF = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");

@@ -227,7 +227,7 @@ public class ClausLose : MonoBehaviour
     /// </summary>
     IEnumerator FlickeIn()
     {
-        yield return new WaitForSeconds(shown);
+        yield return new WaitForSeconds(unshown);
         isF = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
@@ -235,7 +235,7 @@ public class ClausLose : MonoBehaviour
 
     IEnumerator FlickOut()
     {
-        yield return new WaitForSeconds(unshown);
+        yield return new WaitForSeconds(shown);
         isF = false;
         // A named coroutine stopping itself before restarting its partner keeps only one live
         // instance of each.

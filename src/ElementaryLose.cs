@@ -251,14 +251,14 @@ public class ElementaryLose : MonoBehaviour {
 	
 	IEnumerator FlickeIn()
 	{
-		yield return new WaitForSeconds(shown);
+		yield return new WaitForSeconds(unshown);
 		isF = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
 	IEnumerator FlickOut()
 	{
-		yield return new WaitForSeconds(unshown);
+		yield return new WaitForSeconds(shown);
 		isF = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");

@@ -191,14 +191,14 @@ public class Lose : MonoBehaviour
     float unshown = 0.05f;
     IEnumerator FlickeIn()
     {
-        yield return new WaitForSeconds(shown);
+        yield return new WaitForSeconds(unshown);
         isF = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
     IEnumerator FlickOut()
     {
-        yield return new WaitForSeconds(unshown);
+        yield return new WaitForSeconds(shown);
         isF = false;
         StopCoroutine("FlickOut");
         StartCoroutine("FlickeIn");

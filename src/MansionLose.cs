@@ -249,7 +249,7 @@ public class MansionLose : MonoBehaviour
     /// </summary>
     IEnumerator FlickeIn()
     {
-        yield return new WaitForSeconds(shown);
+        yield return new WaitForSeconds(unshown);
         isF = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
@@ -257,7 +257,7 @@ public class MansionLose : MonoBehaviour
 
     IEnumerator FlickOut()
     {
-        yield return new WaitForSeconds(unshown);
+        yield return new WaitForSeconds(shown);
 
         isF = false;
         StopCoroutine("FlickOut");

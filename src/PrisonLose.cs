@@ -230,7 +230,7 @@ public class PrisonLose : MonoBehaviour
 	
 	IEnumerator FlickeIn()
 	{
-		yield return new WaitForSeconds(shown);
+		yield return new WaitForSeconds(unshown);
 		isF = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
@@ -238,7 +238,7 @@ public class PrisonLose : MonoBehaviour
 	
 	IEnumerator FlickOut()
 	{
-		yield return new WaitForSeconds(unshown);
+		yield return new WaitForSeconds(shown);
 		isF = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");

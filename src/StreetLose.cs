@@ -215,14 +215,14 @@ public class StreetLose : MonoBehaviour {
     IEnumerator FlickeIn()
     {
         // With shown 0.03 s and unshown 0.05 s, one on/off cycle lasts about 0.08 s.
-        yield return new WaitForSeconds(shown);
+        yield return new WaitForSeconds(unshown);
         isF = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
     IEnumerator FlickOut()
     {
-        yield return new WaitForSeconds(unshown);
+        yield return new WaitForSeconds(shown);
         isF = false;
         StopCoroutine("FlickOut");
         StartCoroutine("FlickeIn");
