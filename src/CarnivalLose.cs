@@ -82,9 +82,8 @@ public class CarnivalLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;  
 			alpha = Mathf.Clamp01(alpha);   
 			GUI.depth = drawDepth;
-			// The green channel is taken from blue, so only the red channel and alpha follow the
-			// current colour exactly.
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+			// The current colour is kept; only alpha changes.
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
 		}
 		if(isFading)
@@ -93,7 +92,7 @@ public class CarnivalLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;  
 			alpha = Mathf.Clamp01(alpha);   
 			GUI.depth = drawDepth;
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);      
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);      
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Items of Evidence");
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
 		}

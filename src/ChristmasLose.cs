@@ -74,8 +74,7 @@ public class ChristmasLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			// Blue is passed into the green slot; fine for white GUI colour.
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 			GUI.DrawTexture(new Rect(0f,0f,Screen.width,Screen.height), Resources.Load("fade") as Texture2D);
 		}
 		if(isFading)
@@ -84,7 +83,7 @@ public class ChristmasLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Presents");
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");

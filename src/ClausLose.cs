@@ -88,9 +88,8 @@ public class ClausLose : MonoBehaviour
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             GUI.depth = drawDepth;
-            // The green channel takes GUI.color.b, as in the other fade code; only alpha changes
-            // here.
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            // Only alpha changes here.
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
 
@@ -100,7 +99,7 @@ public class ClausLose : MonoBehaviour
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             GUI.depth = drawDepth;
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/10 Keys");
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
         }

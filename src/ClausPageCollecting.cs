@@ -73,7 +73,7 @@ public class ClausPageCollecting : MonoBehaviour
             alpha = Mathf.Clamp01(alpha);
           Debug.Log("alpha;;;;;; " + alpha);
 
-            GUI.color = new Color(GUI.color.r, GUI.color.b,  GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g,  GUI.color.b, alpha);
             GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }

@@ -102,8 +102,7 @@ public class ElementaryLose : MonoBehaviour {
 			
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			// The green channel is filled from blue.
-			GUI.color = new Color(GUI.color.r,GUI.color.b,GUI.color.b,alpha);
+			GUI.color = new Color(GUI.color.r,GUI.color.g,GUI.color.b,alpha);
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), Resources.Load("fade")as Texture2D);
 		}
 		if(isFading)
@@ -114,7 +113,7 @@ public class ElementaryLose : MonoBehaviour {
 			
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			GUI.color = new Color(GUI.color.r,GUI.color.b,GUI.color.b,alpha);
+			GUI.color = new Color(GUI.color.r,GUI.color.g,GUI.color.b,alpha);
 		// The text says out of 8, matching PAGE_TO_WIN.
 		GUI.Label(new Rect(Screen.width/2-250, Screen.height/2-75, 500, 150), "You Collected " + pagesCol + "/8 Bears");
 		

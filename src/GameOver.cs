@@ -32,7 +32,7 @@ public class GameOver : MonoBehaviour {
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
 
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.depth = drawDepth;
             GUI.Label(new Rect(Screen.width / 2 - 150, Screen.height / 2 - 75, 300, 150),
                 "You Survived");

@@ -96,9 +96,8 @@ public class HospiceLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			// Green takes the blue value, so the tint is only exact for grey colours; only alpha
-			// is meant to change.
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+			// Only alpha changes.
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
 		}
 		if(isFading)
@@ -107,7 +106,7 @@ public class HospiceLose : MonoBehaviour {
 			alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Pages");
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
 		}

@@ -71,7 +71,7 @@ public class Lose : MonoBehaviour
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             GUI.depth = drawDepth;
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
 
@@ -81,7 +81,7 @@ public class Lose : MonoBehaviour
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             GUI.depth = drawDepth;
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Pages");
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
         }

@@ -89,9 +89,8 @@ public class MansionLose : MonoBehaviour
             alpha = Mathf.Clamp01(alpha);
 
             GUI.depth = drawDepth;
-            // The colour uses b for the green channel. Since GUI.color is normally white, this
-            // stays white and only alpha changes.
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            // The colour is kept and only alpha changes.
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
         if (this.isFading == true)
@@ -102,7 +101,7 @@ public class MansionLose : MonoBehaviour
             alpha = Mathf.Clamp01(alpha);
 
             GUI.depth = drawDepth;
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             // The total of 12 is hard-coded here rather than taken from
             // MansionPageCollecting.PAGE_TO_WIN.
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/12 Mementos");

@@ -87,8 +87,7 @@ public class PrisonLose : MonoBehaviour
 			alpha += fadeDir*fadeSpeed*Time.deltaTime;        
 			alpha = Mathf.Clamp01(alpha);  
 			GUI.depth = drawDepth;     
-			// The green channel is taken from blue, so the tint matches only for grey GUI colors.
-			GUI.color = new Color (GUI.color.r,GUI.color.b,GUI.color.b,alpha);
+			GUI.color = new Color (GUI.color.r,GUI.color.g,GUI.color.b,alpha);
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), Resources.Load("fade") as Texture2D );
 		}
 		
@@ -98,7 +97,7 @@ public class PrisonLose : MonoBehaviour
 			alpha += fadeDir*fadeSpeed*Time.deltaTime;        
 			alpha = Mathf.Clamp01(alpha);   
 			GUI.depth = drawDepth;
-			GUI.color = new Color (GUI.color.r,GUI.color.b,GUI.color.b,alpha);
+			GUI.color = new Color (GUI.color.r,GUI.color.g,GUI.color.b,alpha);
 			
 			// The lose screen reports out of 8 pages for this level.
 			GUI.Label(new Rect(Screen.width / 2 - 250,Screen.height/2 - 75,500,150),"You Collected " + pagesCol + "/8 Pages");

@@ -74,8 +74,8 @@ public class StreetLose : MonoBehaviour {
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             GUI.depth = drawDepth; 
-            // The green channel takes the blue value, so only alpha is meant to change here.
-            GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha);
+            // Only alpha changes here.
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
 		if(isFading)
@@ -84,7 +84,7 @@ public class StreetLose : MonoBehaviour {
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
 			alpha = Mathf.Clamp01 (alpha);
 			GUI.depth = drawDepth; 
-			GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.b, alpha); 
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha); 
 	
 			// pagesCol is captured once in PlayerLose, so the count shown is the one at the moment
 			// of death.
