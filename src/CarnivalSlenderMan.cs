@@ -33,7 +33,7 @@ public class CarnivalSlenderMan : MonoBehaviour
 
 	private float timeTest;
 
-	private int waitFrames = 0;
+	private float waitFrames = 0;
 	private int dir;
 
 	private float MDistance = 80;
@@ -63,7 +63,7 @@ public class CarnivalSlenderMan : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		waitFrames++;
+		waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, transform.position);
         
 		transform.LookAt (new Vector3(player.transform.position.x, gameObject.transform.position.y ,player.transform.position.z), Vector3.up);

@@ -33,7 +33,7 @@ public class ChristmasSlenderMan : MonoBehaviour
     private int dir;
     public float distance;
     private float timeTest;
-    private int waitFrames;
+    private float waitFrames;
     private float MDistance = 80f;
 
     void Awake()
@@ -61,14 +61,13 @@ public class ChristmasSlenderMan : MonoBehaviour
 
     void Update()
     {
-        waitFrames++;
+        waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, this.transform.position);
         transform.LookAt(new Vector3(player.transform.position.x, this.transform.position.y, player.transform.position.z), Vector3.up);
         ChaseThePlayer();
         Follow();
         KillPlayer();
-		// Frame count assumes about 60 fps; 7 seconds is 420 frames, so on faster machines it
-		// teleports sooner.
+		// Counted in sixtieths of a second; 7 seconds is 420.
 		if(waitFrames > teleportWaitTime * 60f && !jumpScare.inFOV && !canbeseen)
 		{
 			waitFrames = 0;

@@ -40,7 +40,7 @@ public class ClausSlenderMan : MonoBehaviour
 	private float mindistance = 30;
 	
 	private float timeTest;
-	private int waitFrames;
+	private float waitFrames;
 	
 	/// <summary>
 	/// Rolled once per instance in Awake.
@@ -80,9 +80,8 @@ public class ClausSlenderMan : MonoBehaviour
 	void Update ()
 	{
 		
-		// Counts frames, not seconds; the teleport check converts seconds to frames assuming 60
-		// fps, so at 30 fps a 7 s wait really lasts 14 s.
-		waitFrames++;
+		// Counts sixtieths of a second, as the teleport check converts seconds at 60 a second.
+		waitFrames += Time.deltaTime * 60f;
 		
 		//calculate distance between player & Slenderman
 		distance =Vector3.Distance(player.transform.position,transform.position);
@@ -95,7 +94,7 @@ public class ClausSlenderMan : MonoBehaviour
 		Follow();
 		KillPlayer();
 		
-		// 7 s wait gives 420 frames; teleport only while neither the camera view check nor the
+		// 7 s wait gives 420; teleport only while neither the camera view check nor the
 		// line-of-sight ray sees it.
 		if(waitFrames>teleportWaitTime*60&&!jumpScare.inFOV&&!canbeseen)
 		{

@@ -48,7 +48,7 @@ public class ElementarySlenderMan : MonoBehaviour {
 
 	private float timeTest;
 
-	private int waitFrames;
+	private float waitFrames;
 
 	void Awake()
 	{
@@ -76,14 +76,13 @@ public class ElementarySlenderMan : MonoBehaviour {
 	}
 
 	void Update () {
-		waitFrames ++;
+		waitFrames += Time.deltaTime * 60f;
 		distance = Vector3.Distance(player.transform.position, transform.position);
 		transform.LookAt(new Vector3(player.transform.position.x, transform.position.y, player.transform.position.z), Vector3.up);
 		ChaseThePlayer();
 		Follow();
 		KillPlayer();
-		// Frame count, not time: with teleportWaitTime 7 this is 420 frames, about 7 seconds at 60
-		// fps but longer at lower frame rates.
+		// Counted in sixtieths of a second: with teleportWaitTime 7 this is 420, 7 seconds.
 		if (waitFrames > teleportWaitTime * 60 && !jumpScare.inFOV && !canbeseen)
 		{
 			waitFrames = 0;

@@ -32,7 +32,7 @@ public class HospiceSlenderMan : MonoBehaviour
 
     public float distance;
     private float timeTest;
-    private int waitFrames;
+    private float waitFrames;
 
     private float MDistance = 80.0f;
 
@@ -62,9 +62,8 @@ public class HospiceSlenderMan : MonoBehaviour
 
     private void Update()
     {
-        // The teleport timer counts frames, not seconds. At 60 fps a wait of 7.0 gives 420 frames,
-        // but at 30 fps the same wait lasts 14 seconds.
-        waitFrames++;
+        // The teleport timer counts sixtieths of a second, so a wait of 7.0 gives 420.
+        waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, this.transform.position);
         // The target keeps this object's own height, so it only yaws and never tilts toward the
         // camera.

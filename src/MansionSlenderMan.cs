@@ -28,7 +28,7 @@ public class MansionSlenderMan : MonoBehaviour
 	float timeTest;
 	bool slendermanActive = true;
 	float mindistance = 30f;
-	int waitFrames = 0;
+	float waitFrames = 0;
 	/// <summary>
 	/// Rolled in Awake; dir is never read in this class.
 	/// </summary>
@@ -63,9 +63,9 @@ public class MansionSlenderMan : MonoBehaviour
 	
 	void Update () 
 	{	
-		// Counts frames, not seconds; the teleport check compares against teleportWaitTime*60, so
-		// it assumes about 60 fps. At 7 s that is 420 frames.
-		waitFrames ++;
+		// Counts sixtieths of a second, as the teleport check compares against teleportWaitTime*60.
+		// At 7 s that is 420.
+		waitFrames += Time.deltaTime * 60f;
 		distance = Vector3.Distance(player.transform.position, transform.position);
 		transform.LookAt( new Vector3(player.transform.position.x, transform.position.y, player.transform.position.z), Vector3.up );
 		ChaseThePlayer();

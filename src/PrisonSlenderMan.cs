@@ -25,7 +25,7 @@ public class PrisonSlenderMan : MonoBehaviour
     private float mindistance = 30;
     private int dir;
     private float MDistance = 80;
-    private int waitFrames = 0;
+    private float waitFrames = 0;
     public static int aggressionLevel = 3;
 
     void Awake() {
@@ -51,7 +51,7 @@ public class PrisonSlenderMan : MonoBehaviour
 
     void Update()
     {
-        waitFrames++;
+        waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, transform.position);
 
 

@@ -19,7 +19,7 @@ public class SlenderMan : MonoBehaviour
     public float distance;
     private float teleportWaitTime = 7;
     private bool slendermanActive = true;
-    private int waitFrames = 0;
+    private float waitFrames = 0;
     public static int aggressionLevel = 3;
 
     void Awake() {
@@ -43,7 +43,7 @@ public class SlenderMan : MonoBehaviour
 
     void Update()
     {
-        waitFrames++;
+        waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, transform.position);
 
 

@@ -24,7 +24,7 @@ public class StreetSlenderMan : MonoBehaviour {
     public float distance;
     private float teleportWaitTime = 7f;
     private float timeTest;
-    private int waitFrames = 0;
+    private float waitFrames = 0;
 
     private bool slendermanActive = true;
     private float mindistance = 30;
@@ -62,15 +62,14 @@ public class StreetSlenderMan : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        waitFrames++;
+        waitFrames += Time.deltaTime * 60f;
         distance = Vector3.Distance(player.transform.position, gameObject.transform.position);
 
         transform.LookAt(new Vector3(player.transform.position.x, transform.position.y, player.transform.position.z), Vector3.up);
         ChaseThePlayer();
         Follow();
         KillPlayer();
-        // Wait time is counted in frames on the assumption of 60 fps, so at other frame rates the
-        // wait is shorter or longer; 7 s gives 420 frames.
+        // Wait time is counted in sixtieths of a second; 7 s gives 420.
         if (waitFrames > teleportWaitTime * 60 && (!jumpScare.inFOV) && (!canbeseen))
         {
             waitFrames = 0;
