@@ -73,7 +73,6 @@ public class CarnivalJumpScare : MonoBehaviour
 		// it, and it is closer than 20 units.
 		if (slenderManObj != null)
 		{
-			Vector3 direction = slenderManObj.transform.position - transform.position;
 			float dis = Vector3.Distance(slenderManObj.transform.position, transform.position);
 
 			if (!inFOV && CarnivalSlenderMan.canbeseen && dis < 20)

@@ -152,8 +152,6 @@ public class CarnivalSlenderMan : MonoBehaviour
 		{
 			return;
 		}
-		
-		RaycastHit hitInfo;
 	}
 	
 	// StartDistance 90f, distance 4f

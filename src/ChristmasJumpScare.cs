@@ -52,7 +52,6 @@ public class ChristmasJumpScare : MonoBehaviour{
 
 		if(slenderManObj != null)
 		{
-			Vector3 dist = slenderManObj.transform.position - this.transform.position;
 			float dist2 = Vector3.Distance(slenderManObj.transform.position, this.transform.position);
 			// Static flash fires when the creature can see the player within 20 units but is
 			// outside the player's view cone.

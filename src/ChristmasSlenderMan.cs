@@ -140,8 +140,6 @@ public class ChristmasSlenderMan : MonoBehaviour
 
         if (isPlayerDeath)
             return;
-
-        RaycastHit hitInfo;
     }
 
     private void KillPlayer()

@@ -59,7 +59,6 @@ public class ClausJumpScare : MonoBehaviour
 
         if (slenderManObj != null)
         {
-            Vector3 difference = slenderManObj.transform.position - gameObject.transform.position;
             float distance = Vector3.Distance(slenderManObj.transform.position, gameObject.transform.position);
 
             // Flashes the warning only when the enemy is near (under 20 units) but outside the

@@ -186,8 +186,6 @@ public class ClausSlenderMan : MonoBehaviour
 		{
 			return;
 		}
-		
-		RaycastHit hit;
 	}
 	
 	private void KillPlayer()

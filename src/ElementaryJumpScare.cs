@@ -78,8 +78,6 @@ public class ElementaryJumpScare : MonoBehaviour {
 		
 		if(slenderManObj != null)
 		{
-			
-			Vector3 vec = slenderManObj.transform.position - transform.position;
 			float dis = Vector3.Distance(slenderManObj.transform.position, transform.position);
 			
 			// The enemy sees the player from closer than 20 units while the player is not looking

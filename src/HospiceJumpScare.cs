@@ -73,8 +73,6 @@ public class HospiceJumpScare : MonoBehaviour {
 		CheckSanityLevel();
 		if (slenderManObj != null)
 		{
-			Vector3 direction = slenderManObj.transform.position - transform.position;
-			
 			float distance = Vector3.Distance(slenderManObj.transform.position, transform.position);
 			
 			// Flash static once when the chaser can see the player from under 20 units while out

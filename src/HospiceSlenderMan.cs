@@ -162,7 +162,6 @@ public class HospiceSlenderMan : MonoBehaviour
         {
             return;
         }
-        RaycastHit hit;
     }
 
 

@@ -59,7 +59,6 @@ public class JumpScare : MonoBehaviour {
         CheckSanityLevel();  
        if( slenderManObj != null )
         {
-            Vector3 direction = slenderManObj.transform.position - transform.position;
             float distance = Vector3.Distance(slenderManObj.transform.position, transform.position);
 	        // Static flashes when the creature is within 20 units but outside the view cone, which
 	        // warns that it is behind the player.

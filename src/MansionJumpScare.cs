@@ -60,7 +60,6 @@ public class MansionJumpScare : MonoBehaviour
 
         if (slenderManObj != null)
         {
-            Vector3 toObject = slenderManObj.transform.position - this.transform.position;
             float distance = Vector3.Distance(slenderManObj.transform.position, this.transform.position);
             if (inFOV == false && MansionSlenderMan.canbeseen && distance < 20)
             {

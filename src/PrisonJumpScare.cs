@@ -59,7 +59,6 @@ public class PrisonJumpScare : MonoBehaviour
 		
 		if(slenderManObj != null)
 		{
-			Vector3 vectorToEnemy = slenderManObj.transform.position - transform.position;
 			float distance = Vector3.Distance(slenderManObj.transform.position, transform.position);
 			//begin flash static and sound
 			if(!inFOV && PrisonSlenderMan.canbeseen && distance < 20)

@@ -60,7 +60,6 @@ public class StreetJumpScare : MonoBehaviour
         CheckSanityLevel();
         if (slenderManObj != null)
         {
-            Vector3 direction = slenderManObj.transform.position - transform.position;
             float distance = Vector3.Distance(slenderManObj.transform.position, transform.position);
             // Static warning when the creature is within 20 units but outside the view cone.
             if (inFOV == false && StreetSlenderMan.canbeseen && distance < 20f)

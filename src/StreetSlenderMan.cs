@@ -143,8 +143,6 @@ public class StreetSlenderMan : MonoBehaviour {
         {
             return;
         }
-        RaycastHit hit;
-
     }
 
     void KillPlayer()
