@@ -171,7 +171,7 @@ public class CarnivalPageCollecting : MonoBehaviour
 
 	public void StopMusic()
 	{
-		AudioSource aus = gameObject.GetComponent<AudioSource>();
-		aus.volume = 0;
+		AudioSource music = gameObject.GetComponent<AudioSource>();
+		music.volume = 0;
 	}
 }

@@ -52,10 +52,10 @@ public class ChristmasJumpScare : MonoBehaviour{
 
 		if(slenderManObj != null)
 		{
-			float dist2 = Vector3.Distance(slenderManObj.transform.position, this.transform.position);
+			float distance = Vector3.Distance(slenderManObj.transform.position, this.transform.position);
 			// Static flash fires when the creature can see the player within 20 units but is
 			// outside the player's view cone.
-			if(!inFOV && ChristmasSlenderMan.canbeseen && dist2 < 20.0f)
+			if(!inFOV && ChristmasSlenderMan.canbeseen && distance < 20.0f)
 			{
 				ShowStaticHUD();
 			}
@@ -77,15 +77,15 @@ public class ChristmasJumpScare : MonoBehaviour{
 
 		RaycastHit hitInfo;
 
-		Vector3 dist = slenderManObj.transform.position - this.transform.position;
+		Vector3 direction = slenderManObj.transform.position - this.transform.position;
 
 		// The cone is 60 degrees either side of forward, 120 degrees in total.
-		if(Vector3.Angle(dist, transform.forward) < FOV_RANAGE)
+		if(Vector3.Angle(direction, transform.forward) < FOV_RANAGE)
 		{
 			inFOV = true;
 			// Ray starts at head height and one unit forward to avoid hitting the player's own
 			// collider.
-			if(Physics.Raycast(transform.position + Vector3.up*1.75f + transform.forward, dist, out hitInfo, 125.0f))
+			if(Physics.Raycast(transform.position + Vector3.up*1.75f + transform.forward, direction, out hitInfo, 125.0f))
 			{
 				if(hitInfo.collider.gameObject.tag.Equals("SlenderMan"))
 				{

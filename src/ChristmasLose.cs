@@ -133,10 +133,10 @@ public class ChristmasLose : MonoBehaviour {
 			{
 				// Only yaw is kept so the body turns on the ground plane; the slerp eases it
 				// across frames.
-				Vector3 relativePos = Quaternion.LookRotation(slenderMan.transform.position - gameObject.transform.FindChild("FPSCamera").transform.position).eulerAngles;
-				relativePos.x = 0;
-				relativePos.z = 0;
-				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(relativePos), 1.0f * Time.deltaTime);
+				Vector3 rot = Quaternion.LookRotation(slenderMan.transform.position - gameObject.transform.FindChild("FPSCamera").transform.position).eulerAngles;
+				rot.x = 0;
+				rot.z = 0;
+				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(rot), 1.0f * Time.deltaTime);
 			}
 		}
 	}

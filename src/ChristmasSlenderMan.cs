@@ -111,8 +111,8 @@ public class ChristmasSlenderMan : MonoBehaviour
     private void ChaseThePlayer()
     {
         RaycastHit hitInfo;
-        Vector3 dist = player.transform.position - this.transform.position;
-        Physics.Raycast(transform.position + Vector3.up * 1.75f + transform.forward, dist, out hitInfo, 125.0f);
+        Vector3 direction = player.transform.position - this.transform.position;
+        Physics.Raycast(transform.position + Vector3.up * 1.75f + transform.forward, direction, out hitInfo, 125.0f);
         // canbeseen is static and shared by all instances; being seen resets the teleport timer.
         if (hitInfo.collider && hitInfo.transform == player.transform)
         {

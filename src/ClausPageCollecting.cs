@@ -166,8 +166,8 @@ public class ClausPageCollecting : MonoBehaviour
             if (pickUpSoundQueue.Count > 0)
             {
                 audio.Stop();
-                int num = pickUpSoundQueue.Dequeue();
-                audio.clip = pagePickUpSounds[num];
+                int index = pickUpSoundQueue.Dequeue();
+                audio.clip = pagePickUpSounds[index];
                 audio.Play();
             }
             else

@@ -142,16 +142,16 @@ public class ClausSlenderMan : MonoBehaviour
 	// if the player look at SlenderMan, make SlenderMan not followig
 	private void ChaseThePlayer()
 	{
-		RaycastHit sehh;
+		RaycastHit hit;
 		
 		Vector3 vectorForChasing = player.transform.position - transform.position;
 
 		// Cast starts at head height, one unit in front of the body, so the ray does not hit its
 		// own collider.
-		Physics.Raycast(transform.position+Vector3.up*1.75f+transform.forward,vectorForChasing, out sehh,125);
+		Physics.Raycast(transform.position+Vector3.up*1.75f+transform.forward,vectorForChasing, out hit,125);
 		
 		// Anything other than the player blocking the ray counts as not seen.
-		if (sehh.collider && sehh.collider.transform == player.transform)
+		if (hit.collider && hit.collider.transform == player.transform)
 		{
 			canbeseen=true;
 			// Line of sight resets the teleport timer, so it never teleports away while it can see

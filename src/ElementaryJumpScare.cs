@@ -102,23 +102,23 @@ public class ElementaryJumpScare : MonoBehaviour {
 			slenderman = slenderManObj.GetComponent<ElementarySlenderMan>();
 			
 		}
-		RaycastHit ray;
+		RaycastHit hit;
 		
 		
-		Vector3 vec = slenderManObj.transform.position - transform.position;
+		Vector3 direction = slenderManObj.transform.position - transform.position;
 		// Half-angle of 60 degrees, so 120 degrees total. inFOV is set even when a wall hides the
 		// enemy.
-		if(Vector3.Angle(vec, transform.forward) < FOV_RANAGE)
+		if(Vector3.Angle(direction, transform.forward) < FOV_RANAGE)
 		{
 			inFOV = true;
 			
-			if(Physics.Raycast(transform.position + Vector3.up*1.75f +transform.forward, vec ,out ray, 125))
+			if(Physics.Raycast(transform.position + Vector3.up*1.75f +transform.forward, direction ,out hit, 125))
 			{
 				
-				if(ray.collider.gameObject.tag.Equals("SlenderMan"))
+				if(hit.collider.gameObject.tag.Equals("SlenderMan"))
 				{
 				
-					float dis = Vector3.Distance(ray.collider.gameObject.transform.position, transform.position);
+					float dis = Vector3.Distance(hit.collider.gameObject.transform.position, transform.position);
 					
 					// Within 15: scare sound plus fast drain; 15 to 30: fast drain; 30 to 90: slow
 					// drain; beyond 90: nothing.

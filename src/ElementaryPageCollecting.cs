@@ -102,12 +102,12 @@ public class ElementaryPageCollecting : MonoBehaviour {
 		{
 			// Ray goes through the screen centre and reaches at most 2.5 units.
 			Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width*0.5f, Screen.height*0.5f,0));
-			RaycastHit rayh;
+			RaycastHit hit;
 			
-			if(Physics.Raycast(ray ,out rayh, DISTANCE_TO_PAGE))
+			if(Physics.Raycast(ray ,out hit, DISTANCE_TO_PAGE))
 			{
 				// Matched by object name, so each pickup must be named exactly Paper.
-				if(rayh.collider.gameObject.name == "Paper")
+				if(hit.collider.gameObject.name == "Paper")
 				{
 					pages++;
 					// Raises the elementary stalker's aggression.
@@ -146,7 +146,7 @@ public class ElementaryPageCollecting : MonoBehaviour {
 						pickUpSoundQueue.Enqueue(7);
 					}
 
-					Destroy(rayh.collider.gameObject);
+					Destroy(hit.collider.gameObject);
 			}
 		}
 	}
@@ -160,8 +160,8 @@ public class ElementaryPageCollecting : MonoBehaviour {
 			if(pickUpSoundQueue.Count > 0)
 			{
 				audio.Stop();
-				int count = pickUpSoundQueue.Dequeue();
-				audio.clip = pagePickUpSounds[count];
+				int index = pickUpSoundQueue.Dequeue();
+				audio.clip = pagePickUpSounds[index];
 				audio.Play();
 			}
 			else

@@ -125,10 +125,10 @@ public class HospiceSlenderMan : MonoBehaviour
     private void ChaseThePlayer()
     {
         RaycastHit hit;
-        Vector3 vec3 = player.transform.position - transform.position;
+        Vector3 direction = player.transform.position - transform.position;
         // The ray starts 1.75 units up and one unit ahead so it does not hit this object's own
         // collider. With no hit, hit.collider is null and the test below counts as unseen.
-        Physics.Raycast(transform.position + Vector3.up * 1.75f + transform.forward, vec3, out hit, 125.0f);
+        Physics.Raycast(transform.position + Vector3.up * 1.75f + transform.forward, direction, out hit, 125.0f);
 
         if (hit.collider && hit.collider.transform == player.transform)
         {

@@ -141,8 +141,8 @@ public class PageCollecting : MonoBehaviour
             {
                 audio.Stop();
 				//dequeue to play page pick in order and have it set to the pagepicksound clip
-                int randomNumber = pickUpSoundQueue.Dequeue();
-                audio.clip = pagePickUpSounds[randomNumber];
+                int index = pickUpSoundQueue.Dequeue();
+                audio.clip = pagePickUpSounds[index];
                 audio.Play();
             }
             else

@@ -153,10 +153,10 @@ public class PrisonLose : MonoBehaviour
 			{
 				// Yaw only: pitch and roll are zeroed so the body turns toward the enemy without
 				// tilting.
-				Vector3 dir = Quaternion.LookRotation(slenderMan.transform.position - gameObject.transform.FindChild("FPSCamera").transform.position).eulerAngles;
-				dir.x = 0;
-				dir.z = 0;
-				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(dir),1*Time.deltaTime);
+				Vector3 rot = Quaternion.LookRotation(slenderMan.transform.position - gameObject.transform.FindChild("FPSCamera").transform.position).eulerAngles;
+				rot.x = 0;
+				rot.z = 0;
+				transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(rot),1*Time.deltaTime);
 			}
 		}
 	}

@@ -164,7 +164,7 @@ public class StreetPageCollecting : MonoBehaviour {
     }
     public void StopMusic()
     {
-        AudioSource au =  gameObject.GetComponent<AudioSource>();
-        au.volume = 0;
+        AudioSource music =  gameObject.GetComponent<AudioSource>();
+        music.volume = 0;
     }
 }
