@@ -24,7 +24,7 @@ public class CarnivalLose : MonoBehaviour {
 
 
 	// Flicker effect
-	private bool isF;
+	private bool isFlickerShown;
 	private float shown = 0.03f;
 	private float unshown = 0.05f;
 
@@ -72,7 +72,7 @@ public class CarnivalLose : MonoBehaviour {
 	void OnGUI()
 	{
 		GUI.skin = customSkin;
-		if (isF)
+		if (isFlickerShown)
 		{
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
 		}
@@ -233,7 +233,7 @@ public class CarnivalLose : MonoBehaviour {
 	IEnumerator FlickeIn()
 	{
 		yield return new WaitForSeconds(unshown);
-		isF = true;
+		isFlickerShown = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
@@ -241,7 +241,7 @@ public class CarnivalLose : MonoBehaviour {
 	IEnumerator FlickOut()
 	{
 		yield return new WaitForSeconds(shown);
-		isF = false;
+		isFlickerShown = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");
 	}
@@ -253,7 +253,7 @@ public class CarnivalLose : MonoBehaviour {
 		StopCoroutine("FlickOut");
 		StopCoroutine("FlickeIn");
 		// The fade texture is left on, hiding the scene behind the lose text.
-		isF = true;
+		isFlickerShown = true;
 		PlayerLose();
 	}
 

@@ -25,7 +25,7 @@ public class ChristmasLose : MonoBehaviour {
 	private CharacterController characterController;
 	private AudioSource audioSounceSanity;
 	private AudioSource ambientSound;
-	private bool isF;
+	private bool isFlickerShown;
 	
 	
 	void Start () {
@@ -67,7 +67,7 @@ public class ChristmasLose : MonoBehaviour {
 
 	private void OnGUI() {
 		GUI.skin = customSkin;
-		if(isF)
+		if(isFlickerShown)
 			GUI.DrawTexture(new Rect(0f,0f,Screen.width,Screen.height), Resources.Load("fade") as Texture2D);
 		if(isScreenBlack)
 		{
@@ -203,14 +203,14 @@ public class ChristmasLose : MonoBehaviour {
 	/// </summary>
 	IEnumerator FlickeIn(){
 		yield return new WaitForSeconds(unshown);
-		isF = true;
+		isFlickerShown = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
 
 	IEnumerator FlickOut(){
 		yield return new WaitForSeconds(shown);
-		isF = false;
+		isFlickerShown = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");
 	}
@@ -221,7 +221,7 @@ public class ChristmasLose : MonoBehaviour {
 		StopCoroutine("FlickeIn");
 		// Leaves the fade texture drawn and shows the retry prompt after BackScreen's 2 second
 		// wait.
-		isF = true;
+		isFlickerShown = true;
 		PlayerLose();
 	}
 

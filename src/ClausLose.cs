@@ -28,7 +28,7 @@ public class ClausLose : MonoBehaviour
     private AudioSource audioSounceSanity;
     private AudioSource ambientSound;
 
-    private bool isF;
+    private bool isFlickerShown;
 
     void Start()
     {
@@ -78,7 +78,7 @@ public class ClausLose : MonoBehaviour
     {
         GUI.skin = customSkin;
 
-       if (isF)
+       if (isFlickerShown)
         {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
@@ -227,7 +227,7 @@ public class ClausLose : MonoBehaviour
     IEnumerator FlickeIn()
     {
         yield return new WaitForSeconds(unshown);
-        isF = true;
+        isFlickerShown = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
@@ -235,7 +235,7 @@ public class ClausLose : MonoBehaviour
     IEnumerator FlickOut()
     {
         yield return new WaitForSeconds(shown);
-        isF = false;
+        isFlickerShown = false;
         // A named coroutine stopping itself before restarting its partner keeps only one live
         // instance of each.
         StopCoroutine("FlickOut");
@@ -247,7 +247,7 @@ public class ClausLose : MonoBehaviour
         yield return new WaitForSeconds(2.5f);
         StopCoroutine("FlickOut");
         StopCoroutine("FlickeIn");
-        isF = true;
+        isFlickerShown = true;
         PlayerLose();
     }
 

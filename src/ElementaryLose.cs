@@ -33,7 +33,7 @@ public class ElementaryLose : MonoBehaviour {
 	private float shown = 0.03f;
 	private float unshown = 0.05f;
 	
-	private bool isF;
+	private bool isFlickerShown;
 	
 	private AudioSource audioSounceSanity;
 	
@@ -91,7 +91,7 @@ public class ElementaryLose : MonoBehaviour {
 	void OnGUI()
 	{
 		GUI.skin = customSkin;
-		if(isF)
+		if(isFlickerShown)
 		{
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), Resources.Load("fade")as Texture2D);
 		}
@@ -251,14 +251,14 @@ public class ElementaryLose : MonoBehaviour {
 	IEnumerator FlickeIn()
 	{
 		yield return new WaitForSeconds(unshown);
-		isF = true;
+		isFlickerShown = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
 	IEnumerator FlickOut()
 	{
 		yield return new WaitForSeconds(shown);
-		isF = false;
+		isFlickerShown = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");
 	}
@@ -269,7 +269,7 @@ public class ElementaryLose : MonoBehaviour {
 		yield return new WaitForSeconds(2.5f);
 		StopCoroutine("FlickOut");
 		StopCoroutine("FlickeIn");
-		isF = true;
+		isFlickerShown = true;
 		PlayerLose();
 	}
 

@@ -46,7 +46,7 @@ public class HospiceLose : MonoBehaviour {
 
 	private AudioSource ambientSound;
 
-	private bool isF;
+	private bool isFlickerShown;
 
 	void Start () {
 		isDeathSeqStarted = false;
@@ -87,7 +87,7 @@ public class HospiceLose : MonoBehaviour {
 	void OnGUI()
 	{
 		GUI.skin = customSkin;
-		if(isF)
+		if(isFlickerShown)
 		{
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
 		}
@@ -230,7 +230,7 @@ public class HospiceLose : MonoBehaviour {
 	IEnumerator FlickeIn()
 	{
 		yield return new WaitForSeconds(unshown);
-		isF = true;
+		isFlickerShown = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
@@ -238,7 +238,7 @@ public class HospiceLose : MonoBehaviour {
 	IEnumerator FlickOut()
 	{
 		yield return new WaitForSeconds(shown);
-		isF = false;
+		isFlickerShown = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");
 	}
@@ -248,7 +248,7 @@ public class HospiceLose : MonoBehaviour {
 		yield return new WaitForSeconds(2.5f);
 		StopCoroutine("FlickOut");
 		StopCoroutine("FlickeIn");
-		isF = true;
+		isFlickerShown = true;
 		// Shows the page count and retry prompt 2 seconds later via BackScreen.
 		PlayerLose();
 	}

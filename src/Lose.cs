@@ -56,12 +56,12 @@ public class Lose : MonoBehaviour
 		}
     }
 
-    bool isF = false;
+    bool isFlickerShown = false;
     void OnGUI()
     {
         GUI.skin = customSkin;
 
-        if (isF)
+        if (isFlickerShown)
         {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
@@ -192,14 +192,14 @@ public class Lose : MonoBehaviour
     IEnumerator FlickeIn()
     {
         yield return new WaitForSeconds(unshown);
-        isF = true;
+        isFlickerShown = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
     IEnumerator FlickOut()
     {
         yield return new WaitForSeconds(shown);
-        isF = false;
+        isFlickerShown = false;
         StopCoroutine("FlickOut");
         StartCoroutine("FlickeIn");
     }
@@ -210,7 +210,7 @@ public class Lose : MonoBehaviour
         yield return new WaitForSeconds(2.5f);
         StopCoroutine("FlickOut");
         StopCoroutine("FlickeIn");
-        isF = true;
+        isFlickerShown = true;
         PlayerLose();
     }
 

@@ -74,12 +74,12 @@ public class MansionLose : MonoBehaviour
             }
         }
     }
-    private bool isF = false;
+    private bool isFlickerShown = false;
     void OnGUI()
     {
        
         GUI.skin = this.customSkin;
-        if (isF == true)
+        if (isFlickerShown == true)
         {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
@@ -249,7 +249,7 @@ public class MansionLose : MonoBehaviour
     IEnumerator FlickeIn()
     {
         yield return new WaitForSeconds(unshown);
-        isF = true;
+        isFlickerShown = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
@@ -258,7 +258,7 @@ public class MansionLose : MonoBehaviour
     {
         yield return new WaitForSeconds(shown);
 
-        isF = false;
+        isFlickerShown = false;
         StopCoroutine("FlickOut");
         StartCoroutine("FlickeIn");
     }
@@ -270,7 +270,7 @@ public class MansionLose : MonoBehaviour
         StopCoroutine("FlickOut");
         StopCoroutine("FlickeIn");
         // It leaves the fade texture on so the screen stays dark behind the score text.
-        isF = true;
+        isFlickerShown = true;
         PlayerLose();
     }
 

@@ -71,13 +71,13 @@ public class PrisonLose : MonoBehaviour
 			}
 		}
 	}
-	bool isF;
+	bool isFlickerShown;
 	
 	void OnGUI()
 	{
 		GUI.skin = customSkin;
 		
-		if(isF)
+		if(isFlickerShown)
 		{
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), Resources.Load("fade") as Texture2D );
 		}
@@ -230,7 +230,7 @@ public class PrisonLose : MonoBehaviour
 	IEnumerator FlickeIn()
 	{
 		yield return new WaitForSeconds(unshown);
-		isF = true;
+		isFlickerShown = true;
 		StopCoroutine("FlickeIn");
 		StartCoroutine("FlickOut");
 	}
@@ -238,7 +238,7 @@ public class PrisonLose : MonoBehaviour
 	IEnumerator FlickOut()
 	{
 		yield return new WaitForSeconds(shown);
-		isF = false;
+		isFlickerShown = false;
 		StopCoroutine("FlickOut");
 		StartCoroutine("FlickeIn");
 	}
@@ -248,7 +248,7 @@ public class PrisonLose : MonoBehaviour
 		yield return new WaitForSeconds(2.5f);
 		StopCoroutine("FlickOut");
 		StopCoroutine("FlickeIn");
-		isF = true;
+		isFlickerShown = true;
 		PlayerLose();
 	}
 	

@@ -23,7 +23,7 @@ public class StreetLose : MonoBehaviour {
     private CharacterController characterController;
     private AudioSource audioSounceSanity;
     private AudioSource ambientSound;
-    private bool isF;
+    private bool isFlickerShown;
 	private float shown = 0.03f;
 	private float unshown = 0.05f;
 	
@@ -66,7 +66,7 @@ public class StreetLose : MonoBehaviour {
 	void OnGUI()
 	{
 		GUI.skin = customSkin;
-        if (isF)
+        if (isFlickerShown)
         {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), Resources.Load("fade") as Texture2D);
         }
@@ -216,14 +216,14 @@ public class StreetLose : MonoBehaviour {
     {
         // With shown 0.03 s and unshown 0.05 s, one on/off cycle lasts about 0.08 s.
         yield return new WaitForSeconds(unshown);
-        isF = true;
+        isFlickerShown = true;
         StopCoroutine("FlickeIn");
         StartCoroutine("FlickOut");
     }
     IEnumerator FlickOut()
     {
         yield return new WaitForSeconds(shown);
-        isF = false;
+        isFlickerShown = false;
         StopCoroutine("FlickOut");
         StartCoroutine("FlickeIn");
     }
@@ -233,7 +233,7 @@ public class StreetLose : MonoBehaviour {
         StopCoroutine("FlickOut");
         StopCoroutine("FlickeIn");
         // Leaves the fade overlay drawn once the flicker stops.
-        isF = true;
+        isFlickerShown = true;
         PlayerLose(); 
     }
     private void StopAllSound()
