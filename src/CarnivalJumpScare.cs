@@ -14,8 +14,8 @@ public class CarnivalJumpScare : MonoBehaviour
 	private bool isSoundPlayed;
 	private float timecount;
 
-	private MaleStaminaSystem staminaSystem;
-	private FemaleStaminaSystem staminaSystem2;
+	private MaleStaminaSystem maleStaminaSystem;
+	private FemaleStaminaSystem femaleStaminaSystem;
 
 	private float sanityLevel = 100;
 	private float recoverTime = 1;
@@ -36,8 +36,8 @@ public class CarnivalJumpScare : MonoBehaviour
 
 	void Start()
 	{
-		staminaSystem = transform.parent.GetComponent<MaleStaminaSystem>();
-		staminaSystem2 = transform.parent.GetComponent<FemaleStaminaSystem>();
+		maleStaminaSystem = transform.parent.GetComponent<MaleStaminaSystem>();
+		femaleStaminaSystem = transform.parent.GetComponent<FemaleStaminaSystem>();
 
 		audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource> ();
 		audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
@@ -154,8 +154,8 @@ public class CarnivalJumpScare : MonoBehaviour
 	public void ReFilledStamima()
 	{
 		// Refills whichever stamina system the player carries.
-		if (staminaSystem != null) staminaSystem.runningTime = 0;
-		if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
+		if (maleStaminaSystem != null) maleStaminaSystem.runningTime = 0;
+		if (femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0;
 	}
 
 	// Count second after sound is ture

@@ -9,8 +9,8 @@ public class ChristmasJumpScare : MonoBehaviour{
 	private AudioSource audioSource;
 	private bool isSoundPlayed;
 	private float timecount;
-	private MaleStaminaSystem staminaSystem;
-	private FemaleStaminaSystem staminaSystem2;
+	private MaleStaminaSystem maleStaminaSystem;
+	private FemaleStaminaSystem femaleStaminaSystem;
 
 	private float sanityLevel = 100.0f;  //Higher is better
 	private float recoverTime = 1.0f;
@@ -26,8 +26,8 @@ public class ChristmasJumpScare : MonoBehaviour{
 	private bool nowShow;
 
 	void Start () {
-		staminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-		staminaSystem2 = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+		maleStaminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+		femaleStaminaSystem = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
 		audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
 		audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
 		noiseAndGrain = gameObject.GetComponent<NoiseAndGrain>();
@@ -123,8 +123,8 @@ public class ChristmasJumpScare : MonoBehaviour{
 	}
 
 	public void ReFilledStamima(){
-		if(staminaSystem != null) staminaSystem.runningTime = 0.0f;
-		if(staminaSystem2 != null) staminaSystem2.runningTime = 0.0f;
+		if(maleStaminaSystem != null) maleStaminaSystem.runningTime = 0.0f;
+		if(femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0.0f;
 	}
 
 	private void CountTimeWhenSoundPlayed(){

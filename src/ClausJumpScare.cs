@@ -11,8 +11,8 @@ public class ClausJumpScare : MonoBehaviour
     private bool isSoundPlayed;
     private float timecount;
 
-    private MaleStaminaSystem staminaSystem;
-    private FemaleStaminaSystem staminaSystem2;
+    private MaleStaminaSystem maleStaminaSystem;
+    private FemaleStaminaSystem femaleStaminaSystem;
 
     float sanityLevel = 100.0f;
     private AudioSource audioSounceSanity;
@@ -30,8 +30,8 @@ public class ClausJumpScare : MonoBehaviour
 
     void Start()
     {
-        staminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-        staminaSystem2 = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+        maleStaminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+        femaleStaminaSystem = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
         audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
         audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
         noiseAndGrain = gameObject.GetComponent<NoiseAndGrain>();
@@ -133,8 +133,8 @@ public class ClausJumpScare : MonoBehaviour
     }
     public void ReFilledStamima()
     {
-        if (staminaSystem != null) staminaSystem.runningTime = 0;
-        if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
+        if (maleStaminaSystem != null) maleStaminaSystem.runningTime = 0;
+        if (femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0;
     }
 
     void CountTimeWhenSoundPlayed()

@@ -15,9 +15,9 @@ public class ElementaryJumpScare : MonoBehaviour {
 	private bool isSoundPlayed;
 	private float timecount;
 	
-	private MaleStaminaSystem staminaSystem;
+	private MaleStaminaSystem maleStaminaSystem;
 	
-	private FemaleStaminaSystem staminaSystem2;
+	private FemaleStaminaSystem femaleStaminaSystem;
 	
 	private AudioSource audioSounceSanity;
 	
@@ -43,8 +43,8 @@ public class ElementaryJumpScare : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		staminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-		staminaSystem2 = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+		maleStaminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+		femaleStaminaSystem = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
 		
 		audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
 		audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
@@ -159,8 +159,8 @@ public class ElementaryJumpScare : MonoBehaviour {
 	public void ReFilledStamima()
 	{
 			// Resets whichever stamina component the player carries.
-			if(staminaSystem != null) staminaSystem.runningTime =0;
-			if(staminaSystem2 != null) staminaSystem2.runningTime =0;
+			if(maleStaminaSystem != null) maleStaminaSystem.runningTime =0;
+			if(femaleStaminaSystem != null) femaleStaminaSystem.runningTime =0;
 	}
 	
 	void CountTimeWhenSoundPlayed()

@@ -23,9 +23,9 @@ public class HospiceJumpScare : MonoBehaviour {
 
 	private float timecount;
 
-	private MaleStaminaSystem staminaSystem;
+	private MaleStaminaSystem maleStaminaSystem;
 
-	private FemaleStaminaSystem staminaSystem2;
+	private FemaleStaminaSystem femaleStaminaSystem;
 
 	private AudioSource audioSounceSanity;
 
@@ -48,8 +48,8 @@ public class HospiceJumpScare : MonoBehaviour {
 	private bool nowShow;
 	// Use this for initialization
 	void Start () {
-		staminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-		staminaSystem2 = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+		maleStaminaSystem = gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+		femaleStaminaSystem = gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
 		audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
 		audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
 		noiseAndGrain = gameObject.GetComponent<NoiseAndGrain>();
@@ -152,8 +152,8 @@ public class HospiceJumpScare : MonoBehaviour {
 	public void ReFilledStamima()
 	{
 		// Refills whichever stamina component the parent carries.
-		if(staminaSystem != null) staminaSystem.runningTime = 0;
-		if(staminaSystem2 != null) staminaSystem2.runningTime = 0;
+		if(maleStaminaSystem != null) maleStaminaSystem.runningTime = 0;
+		if(femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0;
 	}
 
 	void CountTimeWhenSoundPlayed()

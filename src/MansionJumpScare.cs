@@ -29,8 +29,8 @@ public class MansionJumpScare : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        staminaSystem = this.gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-        staminaSystem2 = this.gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+        maleStaminaSystem = this.gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+        femaleStaminaSystem = this.gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
         audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
         audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>(); 
         noiseAndGrain = this.gameObject.GetComponent<NoiseAndGrain>();
@@ -135,13 +135,13 @@ public class MansionJumpScare : MonoBehaviour
         }
     }
 
-    MaleStaminaSystem staminaSystem;
-    FemaleStaminaSystem staminaSystem2;
+    MaleStaminaSystem maleStaminaSystem;
+    FemaleStaminaSystem femaleStaminaSystem;
     public void ReFilledStamima()
     {
         // Refills whichever stamina system the parent carries.
-        if (staminaSystem != null) staminaSystem.runningTime = 0.0f;
-        if (staminaSystem2 != null) staminaSystem2.runningTime = 0.0f;
+        if (maleStaminaSystem != null) maleStaminaSystem.runningTime = 0.0f;
+        if (femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0.0f;
     }
     private void CountTimeWhenSoundPlayed()
     {

@@ -16,8 +16,8 @@ public class PrisonJumpScare : MonoBehaviour
 	float sanityLevel = 100;				//sanity level
 	float recoverTime = 1;					//The time the player made to recover the sanity
 
-	MaleStaminaSystem staminaSystem;		//Status for male
-	FemaleStaminaSystem staminaSystem2;		//Status for Female
+	MaleStaminaSystem maleStaminaSystem;		//Status for male
+	FemaleStaminaSystem femaleStaminaSystem;		//Status for Female
 	AudioSource audioSounceSanity;			
 	public bool inFOV;				
 
@@ -32,8 +32,8 @@ public class PrisonJumpScare : MonoBehaviour
 	bool nowShow;
 	void Start () 
 	{
-		staminaSystem = transform.parent.GetComponent<MaleStaminaSystem>();
-		staminaSystem2 = transform.parent.GetComponent<FemaleStaminaSystem>();			
+		maleStaminaSystem = transform.parent.GetComponent<MaleStaminaSystem>();
+		femaleStaminaSystem = transform.parent.GetComponent<FemaleStaminaSystem>();			
 		audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
 		audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
 		noiseAndGrain = gameObject.GetComponent<NoiseAndGrain>();		//Get the nosie and grain script in mainCamera
@@ -140,8 +140,8 @@ public class PrisonJumpScare : MonoBehaviour
 	public void ReFilledStamima()
 	{
 		// Refills whichever stamina system the player carries.
-		if(staminaSystem != null) staminaSystem.runningTime = 0f;
-		if(staminaSystem2 != null) staminaSystem2.runningTime = 0f;
+		if(maleStaminaSystem != null) maleStaminaSystem.runningTime = 0f;
+		if(femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0f;
 	}
 
 	

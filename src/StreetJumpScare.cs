@@ -14,8 +14,8 @@ public class StreetJumpScare : MonoBehaviour
     private const float SOUND_DELAY_TIME = 10f;
     private const float DISTANCE_FROM_ENIMEY = 3f;
     private const float FOV_RANAGE = 60.00f;
-    private MaleStaminaSystem staminaSystem;
-    private FemaleStaminaSystem staminaSystem2;
+    private MaleStaminaSystem maleStaminaSystem;
+    private FemaleStaminaSystem femaleStaminaSystem;
     private AudioSource audioSounceSanity;
     public bool inFOV;
     private float sanityLevel = 100f;
@@ -33,8 +33,8 @@ public class StreetJumpScare : MonoBehaviour
     void Start()
     {
 
-        staminaSystem = this.gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
-        staminaSystem2 = this.gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
+        maleStaminaSystem = this.gameObject.transform.parent.GetComponent<MaleStaminaSystem>();
+        femaleStaminaSystem = this.gameObject.transform.parent.GetComponent<FemaleStaminaSystem>();
         audioSource = GameObject.Find("ScareSound").GetComponent<AudioSource>();
         audioSounceSanity = GameObject.Find("SanitySound").GetComponent<AudioSource>();
         noiseAndGrain = this.gameObject.GetComponent<NoiseAndGrain>();
@@ -140,8 +140,8 @@ public class StreetJumpScare : MonoBehaviour
     /// </summary>
     public void ReFilledStamima()
     {
-        if (staminaSystem != null) staminaSystem.runningTime = 0;
-        if (staminaSystem2 != null) staminaSystem2.runningTime = 0;
+        if (maleStaminaSystem != null) maleStaminaSystem.runningTime = 0;
+        if (femaleStaminaSystem != null) femaleStaminaSystem.runningTime = 0;
     }
 
     void CountTimeWhenSoundPlayed()
