@@ -85,7 +85,7 @@ public class ChristmasLose : MonoBehaviour {
 			GUI.depth = drawDepth;
 			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
 
-			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Presents");
+			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/" + ChristmasPageCollecting.PAGE_TO_WIN + " Presents");
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
 		}
 	}

@@ -26,7 +26,7 @@ public class ChristmasWin : MonoBehaviour
         Debug.Log("::::::::::::::::::::::   Enter Trigger ::::::::::::::::::: ");
         // Only fires when the collected count is exactly 8; reaching this trigger with any other
         // count does nothing, and it runs again on every entry.
-        if (pageCollecting.pages == 8)
+        if (pageCollecting.pages == ChristmasPageCollecting.PAGE_TO_WIN)
         {
             pageCollecting.IsWin = true;
             gameOver.StartTextFading();

@@ -34,7 +34,7 @@ public class ClaustrophobiaWin : MonoBehaviour {
 	{
 		Debug.Log("::::::::::::::::::::::   Enter Trigger ::::::::::::::::::: ");
 		// Requires exactly 10.
-		if(pageCollecting.pages == 10)
+		if(pageCollecting.pages == ClausPageCollecting.PAGE_TO_WIN)
 		{
 		pageCollecting.IsWin = true;
 		gameOver.StartTextFading();

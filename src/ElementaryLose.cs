@@ -114,8 +114,7 @@ public class ElementaryLose : MonoBehaviour {
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
 			GUI.color = new Color(GUI.color.r,GUI.color.g,GUI.color.b,alpha);
-		// The text says out of 8, matching PAGE_TO_WIN.
-		GUI.Label(new Rect(Screen.width/2-250, Screen.height/2-75, 500, 150), "You Collected " + pagesCol + "/8 Bears");
+		GUI.Label(new Rect(Screen.width/2-250, Screen.height/2-75, 500, 150), "You Collected " + pagesCol + "/" + ElementaryPageCollecting.PAGE_TO_WIN + " Bears");
 		
 		GUI.Label(new Rect(Screen.width/2-250, Screen.height/2-50, 500, 150), "Continue? (Y/N)");
 		}

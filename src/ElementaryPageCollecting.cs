@@ -5,9 +5,6 @@ using System.Collections.Generic;
 [RequireComponent(typeof(AudioSource))]
 public class ElementaryPageCollecting : MonoBehaviour {
 
-	/// <summary>
-	/// Also hard-coded as /8 in ElementaryLose.
-	/// </summary>
 	public const int PAGE_TO_WIN = 8;
 	private const float DISTANCE_TO_PAGE = 2.5f;
 	public int pages;

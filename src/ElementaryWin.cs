@@ -29,7 +29,7 @@ public class ElementaryWin : MonoBehaviour {
 	void OnTriggerEnter()
 	{
 		Debug.Log("::::::::::::::::::::::   Enter Trigger ::::::::::::::::::: ");
-		if(pageCollecting.pages == 8)
+		if(pageCollecting.pages == ElementaryPageCollecting.PAGE_TO_WIN)
 		{
 			pageCollecting.IsWin = true;
 			gameOver.StartTextFading();

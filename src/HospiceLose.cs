@@ -107,7 +107,7 @@ public class HospiceLose : MonoBehaviour {
 			alpha = Mathf.Clamp01(alpha);
 			GUI.depth = drawDepth;
 			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
-			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/8 Pages");
+			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/" + PageCollecting.PAGE_TO_WIN + " Pages");
 			GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
 		}
 	}

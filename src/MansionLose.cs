@@ -102,9 +102,7 @@ public class MansionLose : MonoBehaviour
 
             GUI.depth = drawDepth;
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
-            // The total of 12 is hard-coded here rather than taken from
-            // MansionPageCollecting.PAGE_TO_WIN.
-            GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/12 Mementos");
+            GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 75, 500, 150), "You Collected " + pagesCol + "/" + MansionPageCollecting.PAGE_TO_WIN + " Mementos");
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height / 2 - 50, 500, 150), "Continue? (Y/N)");
         }
 

@@ -29,7 +29,7 @@ public class MansionWin : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter()
 	{
-		if(pageCollecting.pages == 12)
+		if(pageCollecting.pages == MansionPageCollecting.PAGE_TO_WIN)
 		{
 			pageCollecting.IsWin = true;        //Let the player win
 			gameOver.StartTextFading();

@@ -100,7 +100,7 @@ public class PrisonLose : MonoBehaviour
 			GUI.color = new Color (GUI.color.r,GUI.color.g,GUI.color.b,alpha);
 			
 			// The lose screen reports out of 8 pages for this level.
-			GUI.Label(new Rect(Screen.width / 2 - 250,Screen.height/2 - 75,500,150),"You Collected " + pagesCol + "/8 Pages");
+			GUI.Label(new Rect(Screen.width / 2 - 250,Screen.height/2 - 75,500,150),"You Collected " + pagesCol + "/" + PageCollecting.PAGE_TO_WIN + " Pages");
 			GUI.Label(new Rect(Screen.width / 2 - 250,Screen.height/2 - 50,500,150),"Continue? (Y/N)");
 		}
 	}

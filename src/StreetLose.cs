@@ -88,7 +88,7 @@ public class StreetLose : MonoBehaviour {
 	
 			// pagesCol is captured once in PlayerLose, so the count shown is the one at the moment
 			// of death.
-			GUI.Label(new Rect(Screen.width /2 - 250, Screen.height/2 - 75 ,500,150), "You Collected " + pagesCol+"/6 Pages");
+			GUI.Label(new Rect(Screen.width /2 - 250, Screen.height/2 - 75 ,500,150), "You Collected " + pagesCol+"/" + StreetPageCollecting.PAGE_TO_WIN + " Pages");
 			GUI.Label(new Rect(Screen.width /2 - 250, Screen.height/2 - 50 ,500,150), "Continue? (Y/N)");
 		}
 	}

@@ -55,7 +55,7 @@ public class StreetPageCollecting : MonoBehaviour {
 		}
 		// The full fade only starts once StreetWin has set IsWin at the exit; six pages alone are
 		// not enough.
-		if (pages == 6 && IsWin) {
+		if (pages == PAGE_TO_WIN && IsWin) {
 			if(!isFading)
 			{
 				fadeDir = 1f;

@@ -26,7 +26,7 @@ public class StreetWin : MonoBehaviour {
 	{
 
         Debug.Log("::::::::::::::::::::::   Enter Trigger ::::::::::::::::::: ");
-		if (pageCollecting.pages == 6) {
+		if (pageCollecting.pages == StreetPageCollecting.PAGE_TO_WIN) {
 			pageCollecting.IsWin = true;
 			gameOver.StartTextFading();
 		}
