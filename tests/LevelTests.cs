@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The jobs every level does, each a theory over the nine level scenes.
+// What every level does, each a theory over the nine level scenes.
 public class LevelTests
 {
 	[Theory]

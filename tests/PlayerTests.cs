@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The player's and the scenes' jobs: walking, running and stamina, flares, mansion floors, the
+// What the player and the scenes do: walking, running and stamina, flares, mansion floors, the
 // fade-in, the crosshair and the reversed sky.
 public class PlayerTests
 {
